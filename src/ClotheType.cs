@@ -1,0 +1,8 @@
+public enum ClotheType
+{
+    HEAD,
+    FOOT,
+    BODY_FULL,
+    NECK,
+    BODY
+}
