@@ -13,7 +13,7 @@ public class MemoryStuffGameTest : GameTest
         for (int level = 1; level <= 2; level++)
         {
             PlayerLoop.Run(0.5f);
-            var pairs = Scenes.Clickables().GroupBy(c => Scenes.Shows(c.target).Split(", ")[0].ToLower()).ToList();
+            var pairs = Scenes.Clickables().GroupBy(c => c.target.GetComponent<ClickableStuffButton>().StuffSequence.CurrentChild.name.ToLower()).ToList();
             Assert.Equal(level == 1 ? 3 : 4, pairs.Count);
             foreach (var pair in pairs)
             {

@@ -27,7 +27,9 @@ public static partial class Scenes
                 card.AddComponent<BoxCollider2D>();
                 var button = card.AddComponent<ClickableStuffButton>();
                 Set(button, "_stuffSequence", Sequence("stuff", stuff, card.transform));
-                Set(button, "_overObject", Picture(Obj("cover", card.transform), "cover").gameObject);
+                SpriteRenderer cover = Picture(Obj("cover", card.transform), "cover");
+                cover.sortingOrder = 1;
+                Set(button, "_overObject", cover.gameObject);
             }
             return grid;
         }
