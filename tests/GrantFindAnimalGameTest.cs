@@ -12,7 +12,7 @@ public class GrantFindAnimalGameTest : GameTest
             Until(() => Sounds("good").Count == round);
             Click(Showing(Sounds("good").Last()));
         }
-        Assert.Equal(4, Scenes.Clickables().Count(c => Scenes.Shows(c.target).EndsWith("tick")));
+        Assert.Equal(4, Scenes.Clickables().Count(c => Scenes.Shows(c.target).Split(", ").Contains("tick")));
         Assert.Contains("END GAME GOOD!", Log);
         Assert.Contains("Game over: finished, stars: 3", Log);
     }

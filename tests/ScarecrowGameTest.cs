@@ -17,7 +17,7 @@ public class ScarecrowGameTest : GameTest
         Assert.Null(Scenes.Find("check"));
         Click("shirt");
         Click("yellow");
-        Assert.Equal("shirt, colour " + new Color(1, 1, 0), Scenes.Shows(Scenes.Find("worn_shirt")));
+        Assert.Equal("shirt " + new Color(1, 1, 0), Scenes.Shows(Scenes.Find("worn_shirt")));
         Click("check");
         Until(() => Log.Contains("Game over: finished, stars: 3"));
     }
