@@ -12,7 +12,7 @@ public class AStormIsComingTest : GameTest
             Until(() => Sounds("good", "bad").Count == round);
             // "farm-dog": the image that shows the farm and the dog on it.
             string[] asked = Sounds("good", "bad").Last().Split('-');
-            Click(Scenes.Clickables().First(c => Scenes.Shows(c.target).Split(", ").Take(2).SequenceEqual(asked)).name);
+            Click(Scenes.Clickables().First(c => Scenes.Shows(c.target).StartsWith(string.Join(", ", asked) + " ")).name);
         }
         Until(() => Log.Contains("END GAME GOOD!"));
         Assert.Contains("Game over: finished, stars: 3", Log);
