@@ -143,6 +143,7 @@ public class StatementsGame : StarsMainGameScript<int>
             // stay enlarged.
             if (_scaleTween != null)
                 _scaleTween.Kill();
+            _scaleTween = null;
 
             target.transform.DOKill();
             target.transform.localScale = Vector3.one;
