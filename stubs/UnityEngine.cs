@@ -258,11 +258,6 @@ namespace UnityEngine
                 Collect(child.gameObject, includeInactive, found);
             }
         }
-
-        public static GameObject Find(string name)
-        {
-            return PlayerLoop.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.name == name);
-        }
     }
 
     public class Component : Object
@@ -322,14 +317,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (Coroutine c in PlayerLoop.coroutines.Where(c => c.routine == routine))
-            {
-                c.done = true;
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in PlayerLoop.coroutines.Where(c => c.owner == this))
             {
                 c.done = true;
             }

@@ -23,12 +23,6 @@ namespace UnityEngine
             set => rotation = Quaternion.Euler(value);
         }
 
-        public Vector3 localEulerAngles
-        {
-            get => eulerAngles;
-            set => eulerAngles = value;
-        }
-
         public Vector3 position
         {
             get => _parent == null ? localPosition : _parent.position + localPosition;

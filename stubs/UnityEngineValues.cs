@@ -45,23 +45,15 @@ namespace UnityEngine
 
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
-
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
 
         public static Vector3 operator *(float d, Vector3 a) => a * d;
-
-        public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
         public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
 
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
         public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
-
-        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Math.Clamp(t, 0, 1));
 
         public override bool Equals(object other) => other is Vector3 v && this == v;
 
@@ -156,8 +148,6 @@ namespace UnityEngine
         }
 
         public Vector2 center => new Vector2(x + width / 2, y + height / 2);
-
-        public Vector2 size => new Vector2(width, height);
     }
 
     public struct Bounds
