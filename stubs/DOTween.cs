@@ -33,7 +33,6 @@ namespace DG.Tweening
         internal bool isActive = true;
         private float elapsed;
         private bool started;
-        private bool completeCalled;
 
         internal abstract float Duration { get; }
 
@@ -79,14 +78,11 @@ namespace DG.Tweening
             Render(EaseCurve.Evaluate(ease, fraction));
             if (position >= Duration)
             {
+                // Once inactive the tween is never moved again, so OnComplete runs once.
                 isActive = false;
-                if (!completeCalled)
+                if (onComplete != null)
                 {
-                    completeCalled = true;
-                    if (onComplete != null)
-                    {
-                        onComplete();
-                    }
+                    onComplete();
                 }
             }
         }

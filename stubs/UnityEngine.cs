@@ -84,11 +84,11 @@ namespace UnityEngine
             GameObject copy = Clone(source, map);
             copy.name = source.name + "(Clone)";
             copy.transform.SetParent(parent, false);
-            foreach (Object o in map.Values)
+            foreach (var pair in map)
             {
-                if (o is Component c && !(c is Transform))
+                if (pair.Value is Component c && !(c is Transform))
                 {
-                    CopyFields(c, map);
+                    CopyFields((Component)pair.Key, c, map);
                 }
             }
             if (placed)
@@ -131,9 +131,8 @@ namespace UnityEngine
 
         // Copies the serialized fields (public or [SerializeField]) as Unity does; references into
         // the copied hierarchy point at the copies.
-        private static void CopyFields(Component copy, Dictionary<Object, Object> map)
+        private static void CopyFields(Component source, Component copy, Dictionary<Object, Object> map)
         {
-            Component source = (Component)map.First(pair => ReferenceEquals(pair.Value, copy)).Key;
             for (Type t = source.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
