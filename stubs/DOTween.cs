@@ -148,19 +148,14 @@ namespace DG.Tweening
             get { return duration; }
         }
 
-        // Runs from the given value to the end value; with isRelative the start is the end plus the value.
-        // The target is set to the start value at once.
-        public Tweener From(float fromValue, bool isRelative = false)
+        // Runs from the given value to the end value; with setImmediately the target is set to it at once,
+        // else when the tween starts.
+        public Tweener From(float fromValue, bool setImmediately = true)
         {
             // Uniform vector: for one-axis tweens only that axis is used.
-            Vector3 from = new Vector3(fromValue, fromValue, fromValue);
-            if (isRelative)
-            {
-                from = endValue + from;
-            }
-            startValue = from;
+            startValue = new Vector3(fromValue, fromValue, fromValue);
             hasFrom = true;
-            if (target != null)
+            if (setImmediately && target != null)
             {
                 Set(startValue);
             }
