@@ -11,6 +11,8 @@ using UnityEngine;
 /// </summary>
 public static class Host
 {
+    private const string Commands = "Commands: look, click NAME, hover NAME, leave NAME, wait SECONDS, quit";
+
     public static int Main(string[] args)
     {
         Console.OutputEncoding = System.Text.Encoding.UTF8;
@@ -29,7 +31,7 @@ public static class Host
             Console.WriteLine("Unknown scene: " + args[0] + ". Scenes: " + string.Join(", ", Scenes.Names));
             return 1;
         }
-        Console.WriteLine("Scene " + args[0] + " loaded. Commands: look, click NAME, hover NAME, leave NAME, wait SECONDS, quit");
+        Console.WriteLine("Scene " + args[0] + " loaded. " + Commands);
         PlayerLoop.Step();
         string line;
         while ((line = Console.ReadLine()) != null && Run(line.Trim()))
@@ -94,7 +96,7 @@ public static class Host
                 }
                 return true;
             default:
-                Console.WriteLine("Unknown command: " + command + ". Commands: look, click NAME, hover NAME, leave NAME, wait SECONDS, quit");
+                Console.WriteLine("Unknown command: " + command + ". " + Commands);
                 return true;
         }
     }

@@ -283,26 +283,12 @@ namespace DG.Tweening
 
         internal override bool TargetDestroyed()
         {
-            foreach (Tween tween in tweens)
-            {
-                if (tween.TargetDestroyed())
-                {
-                    return true;
-                }
-            }
-            return false;
+            return tweens.Exists(tween => tween.TargetDestroyed());
         }
 
         internal override bool HasTarget(UnityEngine.Object target)
         {
-            foreach (Tween tween in tweens)
-            {
-                if (tween.HasTarget(target))
-                {
-                    return true;
-                }
-            }
-            return false;
+            return tweens.Exists(tween => tween.HasTarget(target));
         }
     }
 

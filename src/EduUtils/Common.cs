@@ -47,13 +47,7 @@ namespace EduUtils.Common
         /// </summary>
         public static void randomize<T>(ref T[] array)
         {
-            for (int i = array.Length - 1; i > 0; i--)
-            {
-                int j = UnityEngine.Random.Range(0, i + 1);
-                T tmp = array[i];
-                array[i] = array[j];
-                array[j] = tmp;
-            }
+            Shuffle(array);
         }
 
         /// <summary>
@@ -61,12 +55,17 @@ namespace EduUtils.Common
         /// </summary>
         public static void randomizeList<T>(ref List<T> list)
         {
-            for (int i = list.Count - 1; i > 0; i--)
+            Shuffle(list);
+        }
+
+        private static void Shuffle<T>(IList<T> items)
+        {
+            for (int i = items.Count - 1; i > 0; i--)
             {
                 int j = UnityEngine.Random.Range(0, i + 1);
-                T tmp = list[i];
-                list[i] = list[j];
-                list[j] = tmp;
+                T tmp = items[i];
+                items[i] = items[j];
+                items[j] = tmp;
             }
         }
     }
