@@ -135,7 +135,7 @@ public class AStormIsComing : StarsMainGameScript<int>
         List<string> alreadyGeneratedNames = new List<string>();
         // The correct character's sprite name is recorded first so no wrong image repeats it under
         // the same name.
-        alreadyGeneratedNames.Add(characters[correctImageIndex][currentBuildingIndex].children[currentCharacterIndex].name); 
+        alreadyGeneratedNames.Add(characters[correctImageIndex][currentBuildingIndex].children[GetIdByName(_soundClips[currentBuildingIndex][currentCharacterIndex].Name)].name); 
         int currentSelectedIndex;
         int currentBadCharacterIndex;
         string currentSelectedName;

@@ -75,8 +75,8 @@ public class ChristmasTreeGame : StarsMainGameScript<int>
         }
         
         _relisteButton.AddComponent<MouseEventSystem>().MouseEvent += Replay;
-        // Sorted by child index so ElementAt(_sequenceIndex) picks the object whose clip and group
-        // share that index, e.g. index 2 gives clip 2 and group 2.
+        // Sorted by child index so ElementAt(_sequenceIndex) picks the next object to ask; its child
+        // index chooses its clip and group, e.g. child 2 gives clip 2 and group 2.
         _sequenceMap = _sequenceMap.OrderBy(x => x.Value.CurrentChildIndex)
                                .ToDictionary(pair => pair.Key, pair => pair.Value);
         MouseEventProccessor.Instance.captureMouseMouveEvents = true;
@@ -103,12 +103,17 @@ public class ChristmasTreeGame : StarsMainGameScript<int>
     }
 
     /// <summary>
-    /// Plays the clip for _sequenceIndex; the objects must be asked in index order.
+    /// The child index of the object asked now: the index of its clip and decoration group.
+    /// </summary>
+    private int AskedIndex => _sequenceMap.ElementAt(_sequenceIndex).Value.CurrentChildIndex;
+
+    /// <summary>
+    /// Plays the clip of the object asked now; the objects are asked in child index order.
     /// </summary>
     private void DoAsk()
     {
         Debug.Log(_sequenceMap.ElementAt(_sequenceIndex).Value.name);
-        _soundClips[_sequenceIndex].Play();
+        _soundClips[AskedIndex].Play();
         canClick = true;
         RegisterQuestion();
     }
@@ -117,8 +122,8 @@ public class ChristmasTreeGame : StarsMainGameScript<int>
     {
         if (type == MouseEventType.CLICK)
         {
-            if (!gameIsDead && !_sManager.IsPlaying(_soundClips[_sequenceIndex]))
-                _soundClips[_sequenceIndex].Play();
+            if (!gameIsDead && canClick && !_sManager.IsPlaying(_soundClips[AskedIndex]))
+                _soundClips[AskedIndex].Play();
         }
     }
 
@@ -130,16 +135,16 @@ public class ChristmasTreeGame : StarsMainGameScript<int>
             {
                 // Stops the prompt so the feedback sound is not heard over it.
                 _sManager.StopAll();
-                if (_sequenceMap[target].CurrentChildIndex == _sequenceIndex) //correct answer
+                if (_sequenceMap[target].CurrentChildIndex == AskedIndex) //correct answer
                 {
                     canClick = false;
                     // The found object is hidden so it cannot be clicked again.
                     target.SetActive(false);
                     RegisterAnswer((int)_sequenceMap[target].CurrentChildIndex, true);
 
-                    for (int i = 0; i < _objects[_sequenceIndex].elements.Length; i++)
+                    for (int i = 0; i < _objects[AskedIndex].elements.Length; i++)
                     {
-                        var transform = _objects[_sequenceIndex][i].transform;
+                        var transform = _objects[AskedIndex][i].transform;
                         transform.gameObject.SetActive(true);
                         float scale = transform.localScale.x;
                         transform.DOScale(scale, 0.25f).From(0).SetEase(Ease.OutBack);
@@ -148,9 +153,9 @@ public class ChristmasTreeGame : StarsMainGameScript<int>
                     Debug.Log("Good!");
 
                     // Only the first effect reports completion, so EffectDone runs once per group.
-                    for (int i = 0; i < _objects[_sequenceIndex].Length; i++)
+                    for (int i = 0; i < _objects[AskedIndex].Length; i++)
                     {
-                        var transform = _objects[_sequenceIndex][i].transform;
+                        var transform = _objects[AskedIndex][i].transform;
                         var _particle = Instantiate(_starsFX, transform.position, this.transform.rotation);
                         if (i == 0)
                             _particle.ParticleSystemDone += EffectDone;

@@ -129,15 +129,14 @@ public class FamilyActivitiesGame : StarsMainGameScript<bool>
         float firstImagePosX = _firstImageRenderer.transform.position.x;
         float secondImagePosX = _secondImageRenderer.transform.position.x;
 
-        // The images start 12 world units to the right of their prefab x and ease back to it;
-        // From(..., true) treats the 12 as relative to the current x.
+        // The images start at x = 12 and ease back to their prefab x.
         float moveOffset = 12f;
 
         _firstImageRenderer.transform.DOMoveX(firstImagePosX, 0.5f).From(moveOffset, true).SetEase(Ease.OutExpo);
         _secondImageRenderer.transform.DOMoveX(secondImagePosX, 0.5f).From(moveOffset, true).SetEase(Ease.OutExpo);
 
         _firstMemberRenderer.DOFade(1f, 0.5f).From(0f, true);
-        _secondImageRenderer.DOFade(1f, 0.5f).From(0f, true);
+        _secondMemberRenderer.DOFade(1f, 0.5f).From(0f, true);
 
         // Borders must exist before colliders are added. CreateBorder clones the target, so a
         // collider or MouseEventSystem added earlier would be copied into the border too.

@@ -164,8 +164,7 @@ public class FindTheMissingObjects : StarsMainGameScript<int>
                 _badFXSoundclip.Play();
 
                 RegisterAnswer(targetIndex, false);
-                target.transform.DOScale(0f, 1f);
-                target.gameObject.SetActive(false);
+                target.transform.DOScale(0f, 1f).OnComplete(() => target.gameObject.SetActive(false));
                 alreadyClicked.Add(target);
             }
 

@@ -77,9 +77,9 @@ public class ListenToGrant : EduUtils.Interface.StarsMainGameScript<int>
 
 		alreadyClicked = new List<ObjectSequence> ();
 
-		children.setCurrentChildIndex (rndChildren.getRandom ());
-
 		currentImageIndex = rndImage.getRandom ();
+
+		children.setCurrentChildIndex (currentImageIndex);
 
 		// The correct picture goes to a random slot. Every other slot gets a distinct wrong
 		// picture.

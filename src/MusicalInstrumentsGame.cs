@@ -148,7 +148,8 @@ public class MusicalInstrumentsGame : StarsMainGameScript<ObjectSequence>
 	private GameObject CreateBorder(GameObject target)
     {
         // The border child is moved to sibling index 0 because ShowBorder toggles GetChild(0).
-        GameObject borderHolder = Instantiate(new GameObject("border"), target.transform);
+        GameObject borderHolder = new GameObject("border");
+        borderHolder.transform.SetParent(target.transform, false);
         borderHolder.transform.SetSiblingIndex(0);
         borderHolder.transform.localPosition = Vector3.zero;
         borderHolder.transform.localScale = new Vector3(1.05f, 1.05f, 1f);

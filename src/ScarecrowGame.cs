@@ -144,8 +144,6 @@ public class ScarecrowGame : EduUtils.Interface.StarsMainGameScript<GameObject>
         // replaces BODY.
         if (clotheType == ClotheType.FOOT || clotheType == ClotheType.BODY_FULL)
         {
-            // These undressed slots are not set back to null in the map. Update may still count
-            // the old entry as present.
             TryUndress(ClotheType.FOOT);
             TryUndress(ClotheType.BODY_FULL);
 
@@ -156,7 +154,7 @@ public class ScarecrowGame : EduUtils.Interface.StarsMainGameScript<GameObject>
         } 
         else 
         { 
-            // BODY replaces BODY_FULL. The BODY_FULL slot is not cleared here.
+            // BODY replaces BODY_FULL.
             if (clotheType == ClotheType.BODY)
             {
                 TryUndress(ClotheType.BODY_FULL);
@@ -179,6 +177,7 @@ public class ScarecrowGame : EduUtils.Interface.StarsMainGameScript<GameObject>
         if (_clotheMap[clotheType] != null) 
         {
             _clotheMap[clotheType].Undress();
+            _clotheMap[clotheType] = null;
             return true;
         }
         return false;

@@ -1,4 +1,7 @@
 using System.Linq;
+using System.Reflection;
+using EduUtils.Visual;
+using UnityEngine;
 using Xunit;
 
 public class ChristmasTreeGameTest : GameTest
@@ -8,6 +11,36 @@ public class ChristmasTreeGameTest : GameTest
     {
         Load("ChristmasTreeGame");
         for (int round = 1; round <= 4; round++)
+        {
+            Until(() => Sounds("good", "bad").Count == round);
+            Click(Sounds("good", "bad").Last());
+        }
+        // Relisten while the last stars play: nothing is left to ask.
+        Click("relisten");
+        Until(() => Log.Contains("END GAME GOOD!"));
+        Assert.Contains("Game over: finished, stars: 3", Log);
+        Assert.DoesNotContain(Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void WonWithFewerSlotsThanObjects()
+    {
+        // Three slots for four objects, reloaded until the slots do not hold just objects 0 to 2.
+        ObjectSequence[] slots;
+        do
+        {
+            Log.Clear();
+            Assert.True(Scenes.Load("ChristmasTreeGame"));
+            var game = Object.FindObjectsOfType<ChristmasTreeGame>()[0];
+            FieldInfo field = typeof(ChristmasTreeGame).GetField("_objectsSequences", BindingFlags.Instance | BindingFlags.NonPublic);
+            slots = (ObjectSequence[])field.GetValue(game);
+            slots[3].gameObject.SetActive(false);
+            slots = slots.Take(3).ToArray();
+            field.SetValue(game, slots);
+            PlayerLoop.Step();
+        }
+        while (slots.All(s => s.CurrentChildIndex < 3));
+        for (int round = 1; round <= 3; round++)
         {
             Until(() => Sounds("good", "bad").Count == round);
             Click(Sounds("good", "bad").Last());

@@ -13,6 +13,9 @@ public class ListenToGrantTest : GameTest
             Until(() => Sounds("good", "bad", "what-is-it").Count == round);
             // Grant names the picture; clicks open once his clip has ended.
             string picture = Sounds("good", "bad", "what-is-it").Last();
+            // The child shown is the one whose clip was heard: the same index as Grant's clip.
+            var game = Object.FindObjectsOfType<ListenToGrant>()[0];
+            Assert.Equal(game.grantClips.ToList().FindIndex(c => c.name == picture), (int)game.children.CurrentChildIndex);
             Until(() =>
             {
                 PlayerLoop.Click(Scenes.Find(Showing(picture)));

@@ -15,6 +15,13 @@ public class ScarecrowGameTest : GameTest
         Click("scarf");
         Click("blue");
         Assert.Null(Scenes.Find("check"));
+        // Boots take the overalls off, so the body is bare again.
+        Click("overalls");
+        Click("red");
+        Assert.NotNull(Scenes.Find("check"));
+        Click("boots");
+        Click("red");
+        Assert.Null(Scenes.Find("check"));
         Click("shirt");
         Click("yellow");
         Assert.Equal("shirt " + new Color(1, 1, 0), Scenes.Shows(Scenes.Find("worn_shirt")));
