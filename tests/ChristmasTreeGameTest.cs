@@ -10,11 +10,7 @@ public class ChristmasTreeGameTest : GameTest
     public void WonByPickingEachNamedObject()
     {
         Load("ChristmasTreeGame");
-        for (int round = 1; round <= 4; round++)
-        {
-            Until(() => Sounds("good", "bad").Count == round);
-            Click(Sounds("good", "bad").Last());
-        }
+        PickEachNamedObject(4);
         // Relisten while the last stars play: nothing is left to ask.
         Click("relisten");
         Until(() => Log.Contains("END GAME GOOD!"));
@@ -40,12 +36,17 @@ public class ChristmasTreeGameTest : GameTest
             PlayerLoop.Step();
         }
         while (slots.All(s => s.CurrentChildIndex < 3));
-        for (int round = 1; round <= 3; round++)
+        PickEachNamedObject(3);
+        Until(() => Log.Contains("END GAME GOOD!"));
+        Assert.Contains("Game over: finished, stars: 3", Log);
+    }
+
+    private void PickEachNamedObject(int count)
+    {
+        for (int round = 1; round <= count; round++)
         {
             Until(() => Sounds("good", "bad").Count == round);
             Click(Sounds("good", "bad").Last());
         }
-        Until(() => Log.Contains("END GAME GOOD!"));
-        Assert.Contains("Game over: finished, stars: 3", Log);
     }
 }
