@@ -95,7 +95,7 @@ public class AStormIsComing : StarsMainGameScript<int>
 
         }
 
-        relistenButton.AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(DoRelisten);
+        relistenButton.AddComponent<MouseEventSystem>().MouseEvent += DoRelisten;
         rndBuilding = new Randomizer(images[0].children, true);
         // Wrong buildings come from their own randomizer so they do not use up the draws that pick
         // each round's correct building.
@@ -116,7 +116,7 @@ public class AStormIsComing : StarsMainGameScript<int>
         // alreadySelectedIndexes.
         rndBadBuilding.randomRule.Reset();
         // Range has an exclusive upper bound, so this gives 1 or 2.
-        numberOfGoodCaractersOnBadBuilding = UnityEngine.Random.Range(1, 3); ;
+        numberOfGoodCaractersOnBadBuilding = UnityEngine.Random.Range(1, 3);
         // The correct building is placed at a random image slot.
         correctImageIndex = UnityEngine.Random.Range(0, images.Length);
         Debug.Log("correctImageIndex: " + correctImageIndex);
@@ -256,10 +256,10 @@ public class AStormIsComing : StarsMainGameScript<int>
 
                     characters[correctImageIndex][currentBuildingIndex].CurrentChild.GetComponent<SpriteRenderer>().DOFade(1, 0.001f);
 
-                    ParticleSystemCleaner effect = Instantiate(goodEffect, target.transform.position, Quaternion.identity) as ParticleSystemCleaner;
+                    ParticleSystemCleaner effect = Instantiate(goodEffect, target.transform.position, Quaternion.identity);
                     // The next round, or the end of the game, waits for the particle effect to
                     // finish.
-                    effect.ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(GoodEffectDone);
+                    effect.ParticleSystemDone += GoodEffectDone;
                 }
                 else
                 {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using System;
 using System.Security.Cryptography;
 using EduUtils.Common;
 

@@ -140,7 +140,7 @@ public class ChristmasTreeGame : StarsMainGameScript<int>
                     canClick = false;
                     // The found object is hidden so it cannot be clicked again.
                     target.SetActive(false);
-                    RegisterAnswer((int)_sequenceMap[target].CurrentChildIndex, true);
+                    RegisterAnswer(_sequenceMap[target].CurrentChildIndex, true);
 
                     for (int i = 0; i < _objects[AskedIndex].elements.Length; i++)
                     {
@@ -164,9 +164,9 @@ public class ChristmasTreeGame : StarsMainGameScript<int>
                     // whether the game is over.
                     _sequenceIndex++;
                 }
-                else if (IsUniqueBadAnswer((int)_sequenceMap[target].CurrentChildIndex)) //bad answer
+                else if (IsUniqueBadAnswer(_sequenceMap[target].CurrentChildIndex)) //bad answer
                 {
-                    RegisterAnswer((int)_sequenceMap[target].CurrentChildIndex, false);
+                    RegisterAnswer(_sequenceMap[target].CurrentChildIndex, false);
                     _badFXSoundClip.Play();
                     Debug.Log("Bad!");
 

@@ -199,7 +199,7 @@ public class CrazyMenu : EduUtils.Interface.StarsMainGameScript<int>
 
 			// Chained voice lines: left food, then the joining word, then right food; the next
 			// question waits for all three.
-			foodSoundClips[(int)leftMenuItems[menuItemsIndex].CurrentChildIndex].Play().SoundComplete += LeftSoundComplete;
+			foodSoundClips[leftMenuItems[menuItemsIndex].CurrentChildIndex].Play().SoundComplete += LeftSoundComplete;
 		}
 	}
 
@@ -210,7 +210,7 @@ public class CrazyMenu : EduUtils.Interface.StarsMainGameScript<int>
 
 	private void WithSoundComplete(AudibleSound sound)
 	{
-		foodSoundClips[(int)rightMenuItems[menuItemsIndex].CurrentChildIndex].Play().SoundComplete += AllSoundsComplete;
+		foodSoundClips[rightMenuItems[menuItemsIndex].CurrentChildIndex].Play().SoundComplete += AllSoundsComplete;
 	}
 
 	private void AllSoundsComplete(AudibleSound sound)

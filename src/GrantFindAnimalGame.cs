@@ -104,7 +104,7 @@ public class GrantFindAnimalGame : StarsMainGameScript<int>
         {
             Debug.Log("Good!");
             _sManager.StopAll();
-            RegisterAnswer( (int)bubble.CurrentChildIndex, true);
+            RegisterAnswer(bubble.CurrentChildIndex, true);
             _goodFXSoundClip.Play();
             bubble.Tick();
             bool allDone = true;
@@ -133,13 +133,13 @@ public class GrantFindAnimalGame : StarsMainGameScript<int>
         else
         {
             // Repeating an already-registered wrong picture costs nothing and plays no sound.
-            if (!IsUniqueBadAnswer((int) bubble.CurrentChildIndex))
+            if (!IsUniqueBadAnswer(bubble.CurrentChildIndex))
             {
                 return;
             }
             _sManager.StopAll();
             _badFXSoundClip.Play();
-            RegisterAnswer( (int)bubble.CurrentChildIndex, false);
+            RegisterAnswer(bubble.CurrentChildIndex, false);
             if (_lifeHud.decreaseLifes() <= 0)
             {
                 // Guarded so that die is called only once.

@@ -130,7 +130,7 @@ public class HiddenAnimals : EduUtils.Interface.StarsMainGameScript<int>
 			SpriteRenderer animalRenderer = target.CurrentChild.GetComponent<SpriteRenderer>();
 			animalRenderer.sortingLayerName = "foreground5";
 
-			animalSoundClips[(int)target.CurrentChildIndex].Play();
+			animalSoundClips[target.CurrentChildIndex].Play();
 
 			// The text is matched by child name, case-insensitive, so animal and text children
 			// must share names.

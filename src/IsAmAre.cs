@@ -102,7 +102,7 @@ public class IsAmAre : StarsMainGameScript<int>
 
         // The correct word index is the child index currently set on that sentence's
         // ObjectSequence, so it must match the order of words.
-        correctImageIndex = (int)sentenceCorrectWords[currentSentenceIndex].GetComponent<ObjectSequence>().CurrentChildIndex;
+        correctImageIndex = sentenceCorrectWords[currentSentenceIndex].GetComponent<ObjectSequence>().CurrentChildIndex;
 
 
         for (int i = 0; i < words.Length; i++)

@@ -93,7 +93,7 @@ public class KidsFoundStuffGame : StarsMainGameScript<int>
         {
             Debug.Log("Good!");
             _sManager.StopAll();
-            RegisterAnswer( (int)bubble.CurrentChildIndex, true);
+            RegisterAnswer(bubble.CurrentChildIndex, true);
             _goodFXSoundClip.Play();
             bubble.Tick();
             bool allDone = true;
@@ -122,18 +122,18 @@ public class KidsFoundStuffGame : StarsMainGameScript<int>
         else
         {
             // Wrong pictures already registered are ignored entirely.
-            if (!IsUniqueBadAnswer((int) bubble.CurrentChildIndex))
+            if (!IsUniqueBadAnswer(bubble.CurrentChildIndex))
             {
                 return;
             }
             usedItems.Add(bubble);
             _sManager.StopAll();
             _badFXSoundClip.Play();
-            RegisterAnswer( (int)bubble.CurrentChildIndex, false);
+            RegisterAnswer(bubble.CurrentChildIndex, false);
             // The wrong pick is also logged as a separate question, with the answer offset by 100,
             // e.g. child 3 is recorded as 103.
             RegisterQuestion();
-            RegisterAnswer((int) (bubble.CurrentChildIndex + 100), false);
+            RegisterAnswer(bubble.CurrentChildIndex + 100, false);
             if (_lifeHud.decreaseLifes() <= 0)
             {
                 if (gameIsDead)

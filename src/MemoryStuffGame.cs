@@ -187,7 +187,7 @@ public class MemoryStuffGame : StarsMainGameScript<ClickableStuffButton[]>
 
             var allDone = true;
 
-            foreach (var stuff in _stuffButtonsList.Where(stuff => !stuff.IsFound).Select(_ => new { }))
+            foreach (var stuff in _stuffButtonsList.Where(stuff => !stuff.IsFound))
             {
                 allDone = false;
             }

@@ -126,7 +126,7 @@ public class SpinTheWheel : StarsMainGameScript<int>
             // offset 0 gives slot 4, offset 1 gives slot 5, offset 2 gives slot 0.
             currentImageIndex = randomRotation - 2;
             if (currentImageIndex < 0) currentImageIndex += 6;
-            imageIndex = (int)imagesOnWheel[currentImageIndex].CurrentChildIndex;
+            imageIndex = imagesOnWheel[currentImageIndex].CurrentChildIndex;
 
             // 40 extra slot steps (six and two thirds turns) make the spin look long; only the
             // offset decides the final angle, e.g. offset 3 gives -2580 degrees.
@@ -180,7 +180,7 @@ public class SpinTheWheel : StarsMainGameScript<int>
         if (type == MouseEventType.MouseUp && canClick && !alreadyClicked.Contains(target))
         {
             int targetIndex = System.Array.IndexOf(words, target);
-            if (goodWordIndexes[imageIndex].goodIndexes.Contains((int)target.CurrentChildIndex))
+            if (goodWordIndexes[imageIndex].goodIndexes.Contains(target.CurrentChildIndex))
             {
                 canClick = false;
 
@@ -199,7 +199,7 @@ public class SpinTheWheel : StarsMainGameScript<int>
                     }
                 }
                 Instantiate(goodEffect, target.transform.position, Quaternion.identity);
-                wordSoundClips[(int)target.CurrentChildIndex].Play().SoundComplete += WordSoundComplete;
+                wordSoundClips[target.CurrentChildIndex].Play().SoundComplete += WordSoundComplete;
             }
             else
             {

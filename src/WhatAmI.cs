@@ -176,7 +176,7 @@ public class WhatAmI : EduUtils.Interface.StarsMainGameScript<int>
 	//
 	private void QuestionSoundComplete(AudibleSound sound)
 	{
-		whatAmISoundClips[currentSentenceIndex].Play().SoundComplete += WhatAmISoundComplete;;
+		whatAmISoundClips[currentSentenceIndex].Play().SoundComplete += WhatAmISoundComplete;
 	}
 
 	//
@@ -290,7 +290,7 @@ public class WhatAmI : EduUtils.Interface.StarsMainGameScript<int>
 			!_sManager.IsPlaying(questionSoundClips[currentSentenceIndex]) &&
 			!_sManager.IsPlaying(whatAmISoundClips[currentSentenceIndex]))
 		{
-			questionSoundClips[currentSentenceIndex].Play().SoundComplete += QuestionSoundComplete;;;
+			questionSoundClips[currentSentenceIndex].Play().SoundComplete += QuestionSoundComplete;
 		}
 	}
 }

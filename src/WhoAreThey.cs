@@ -112,7 +112,7 @@ public class WhoAreThey : StarsMainGameScript<int>
         sentenceImage.transform.position = new Vector3(sentenceImage.transform.position.x, -10, sentenceImage.transform.position.z);
 
 
-        relistenButton.AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(DoRelisten);
+        relistenButton.AddComponent<MouseEventSystem>().MouseEvent += DoRelisten;
         rndSentence = new Randomizer(sentence.children, true);
         rndWord = new Randomizer(words[0].children, true);
 
@@ -281,8 +281,8 @@ public class WhoAreThey : StarsMainGameScript<int>
                                 flyToBeEatenTransform.parent = null;
                                 flyToBeEatenTransform.DOScale(1, 0.001f).SetEase(Ease.Linear);
                                 _goodFXSoundclip.Play();
-                                ParticleSystemCleaner effect = Instantiate(goodEffect, sentence.transform.position, Quaternion.identity) as ParticleSystemCleaner;
-                                effect.ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(GoodEffectDone);
+                                ParticleSystemCleaner effect = Instantiate(goodEffect, sentence.transform.position, Quaternion.identity);
+                                effect.ParticleSystemDone += GoodEffectDone;
                             });
                         });
                     });
