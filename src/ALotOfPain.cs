@@ -210,13 +210,13 @@ public class ALotOfPain : StarsMainGameScript<int>
                     {
                         Debug.Log("Bad click!");
 
-                        // On the last life the bad sound and RegisterAnswer are skipped; die(0)
-                        // runs instead.
+                        // On the last life the bad sound and RegisterAnswer are skipped; the game
+                        // ends with bad_performance instead.
                         if (lifeHUD.decreaseLifes() <= 0)
                         {
                             canClick = false;
                             Debug.Log("END GAME BAD!");
-                            die(0);
+                            die(CGExitType.bad_performance);
                             return;
                         }
                         else
@@ -249,7 +249,7 @@ public class ALotOfPain : StarsMainGameScript<int>
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(CGExitType.finished);
         }
         else
         {

@@ -169,7 +169,7 @@ public class AnimalsAreHungry : StarsMainGameScript<int>
                 {
                     canClick = false;
                     Debug.Log("END GAME BAD!");
-                    die(0);
+                    die(CGExitType.bad_performance);
                 }
                 else
                 {
@@ -192,7 +192,7 @@ public class AnimalsAreHungry : StarsMainGameScript<int>
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(CGExitType.finished);
         }
         else
         {

@@ -174,7 +174,7 @@ public class ChristmasTreeGame : StarsMainGameScript<int>
                     {
                         canClick = false;
                         Debug.Log("END GAME BAD!");
-                        die(0);
+                        die(CGExitType.bad_performance);
                     }
                 }
             }
@@ -206,7 +206,7 @@ public class ChristmasTreeGame : StarsMainGameScript<int>
         if (_sequenceIndex > _sequenceMap.Count - 1)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(CGExitType.finished);
         }
         else
             DoAsk();

@@ -6,6 +6,7 @@ using EduUtils.Events;
 using EduUtils.Sound;
 using EduUtils.Visual;
 using EduUtils.GameUtil;
+using EduUtils.Interface;
 
 /// <summary>
 /// CrazyMenu
@@ -219,7 +220,7 @@ public class CrazyMenu : EduUtils.Interface.StarsMainGameScript<int>
 		if (menuItemsIndex >= withMenuItems.Length - 1)
 		{
 			Debug.Log("END GAME GOOD!");
-			die(1);
+			die(CGExitType.finished);
 		}
 		else
 		{

@@ -105,7 +105,7 @@ public class CristmasTree : StarsMainGameScript<int>
         if (asked >= _clips.Length)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(CGExitType.finished);
         }
         else
             DoAsk();

@@ -260,7 +260,7 @@ public class FamilyActivitiesGame : StarsMainGameScript<bool>
             if (!_familyPairRandom.randomRule.hasNumbersLeft())
             {
                 Debug.Log("END GAME GOOD!");
-                die(1);
+                die(CGExitType.finished);
                 yield break;
             }
 
@@ -417,7 +417,7 @@ public class FamilyActivitiesGame : StarsMainGameScript<bool>
         if (_lifeHud.decreaseLifes() <= 0)
         {
             Debug.Log("END GAME BAD!");
-            die(0);
+            die(CGExitType.bad_performance);
         }
     }
 

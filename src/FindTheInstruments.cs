@@ -103,7 +103,7 @@ public class FindTheInstruments : StarsMainGameScript<int>
         if (asked >= _clips.Length)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);//good
+            die(CGExitType.finished);
             return;
         }
         DoAsk();

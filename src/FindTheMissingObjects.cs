@@ -157,7 +157,7 @@ public class FindTheMissingObjects : StarsMainGameScript<int>
                     canClick = false;
 
                     Debug.Log("END GAME BAD!");
-                    die(0);
+                    die(CGExitType.bad_performance);
                     return;
                 }
 
@@ -176,7 +176,7 @@ public class FindTheMissingObjects : StarsMainGameScript<int>
         if(asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(CGExitType.finished);
         }
         else
         {

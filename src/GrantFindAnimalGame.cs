@@ -127,7 +127,7 @@ public class GrantFindAnimalGame : StarsMainGameScript<int>
                     return;
                 }
                 Debug.Log("END GAME GOOD!");
-                die(1);
+                die(CGExitType.finished);
             }
         }
         else
@@ -148,7 +148,7 @@ public class GrantFindAnimalGame : StarsMainGameScript<int>
                     return;
                 }
                 Debug.Log("END GAME BAD!");
-                die(0);
+                die(CGExitType.bad_performance);
             }
         }
     }

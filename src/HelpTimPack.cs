@@ -176,7 +176,7 @@ public class HelpTimPack : StarsMainGameScript<int>
                     canClick = false;
 
                     Debug.Log("END GAME BAD!");
-                    die(0);//bad
+                    die(CGExitType.bad_performance);
                     return;
                 }
 
@@ -206,7 +206,7 @@ public class HelpTimPack : StarsMainGameScript<int>
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);//good
+            die(CGExitType.finished);
             return;
         }
         DoAsk();

@@ -7,6 +7,7 @@ using EduUtils.Events;
 using EduUtils.Sound;
 using EduUtils.Visual;
 using EduUtils.GameUtil;
+using EduUtils.Interface;
 
 /// <summary>
 /// HiddenAnimals
@@ -181,7 +182,7 @@ public class HiddenAnimals : EduUtils.Interface.StarsMainGameScript<int>
 		if (animalsFound >= texts.Length)
 		{
 			Debug.Log("END GAME GOOD!");
-			die(1);
+			die(CGExitType.finished);
 		}
 		else
 		{

@@ -169,7 +169,7 @@ public class IsAmAre : StarsMainGameScript<int>
                     canClick = false;
 
                     Debug.Log("END GAME BAD!");
-                    die(0);//bad
+                    die(CGExitType.bad_performance);
                     return;
                 }
 
@@ -192,7 +192,7 @@ public class IsAmAre : StarsMainGameScript<int>
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);//good
+            die(CGExitType.finished);
             return;
         }
 

@@ -116,7 +116,7 @@ public class KidsFoundStuffGame : StarsMainGameScript<int>
                     return;
                 }
                 Debug.Log("END GAME GOOD!");
-                die(1);
+                die(CGExitType.finished);
             }
         }
         else
@@ -141,7 +141,7 @@ public class KidsFoundStuffGame : StarsMainGameScript<int>
                     return;
                 }
                 Debug.Log("END GAME BAD!");
-                die(0);
+                die(CGExitType.bad_performance);
             }
         }
     }

@@ -232,7 +232,7 @@ public class ListenAndMatch : StarsMainGameScript<int>
                     {
                         canClick = false;
                         Debug.Log("END GAME BAD!");
-                        die(0);
+                        die(CGExitType.bad_performance);
                         return;
                     }
                     _badFXSoundclip.Play();
@@ -251,7 +251,7 @@ public class ListenAndMatch : StarsMainGameScript<int>
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(CGExitType.finished);
         }
         else
         {

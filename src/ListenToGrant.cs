@@ -5,6 +5,7 @@ using EduUtils.Events;
 using EduUtils.GameUtil;
 using System.Collections.Generic;
 using EduUtils.Sound;
+using EduUtils.Interface;
 
 /// <summary>
 /// Dialogue game: a child clip plays, then a grant clip, and the player picks the matching picture.
@@ -184,7 +185,7 @@ public class ListenToGrant : EduUtils.Interface.StarsMainGameScript<int>
 					{
 						canClick = false;
 						Debug.Log ("END GAME BAD!");
-						die (0);
+						die (CGExitType.bad_performance);
 					} else
 					{
 						_badFXSoundclip.Play();
@@ -210,7 +211,7 @@ public class ListenToGrant : EduUtils.Interface.StarsMainGameScript<int>
 		if (asked >= toAsk)
 		{
 			Debug.Log ("END GAME GOOD!");
-			die (1);
+			die (CGExitType.finished);
 		} else
 		{
 			for (int i=0; i < images.Length; i++)

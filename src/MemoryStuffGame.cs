@@ -205,7 +205,7 @@ public class MemoryStuffGame : StarsMainGameScript<ClickableStuffButton[]>
                 if (_levelIndex >= 1)
                 {
                     Debug.Log("END GAME GOOD!");
-                    die(1);
+                    die(CGExitType.finished);
                     return;
                 }
                 

@@ -107,7 +107,7 @@ public class MusicalInstrumentsGame : StarsMainGameScript<ObjectSequence>
                     if (_lifeHud.decreaseLifes() <= 0)
                     {
                         Debug.Log("END GAME BAD!");
-                        die(0);
+                        die(CGExitType.bad_performance);
                     }
                 }
             }
@@ -134,7 +134,7 @@ public class MusicalInstrumentsGame : StarsMainGameScript<ObjectSequence>
         if(_asked >= _toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(CGExitType.finished);
         }
         else
             DoAsk();

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using EduUtils.Events;
 using EduUtils.Sound;
+using EduUtils.Interface;
 
 /// <summary>
 /// Dress-up game: the player puts clothes on a scarecrow, colors each garment, then confirms with
@@ -75,7 +76,7 @@ public class ScarecrowGame : EduUtils.Interface.StarsMainGameScript<GameObject>
 
     /// <summary>
     /// The gameIsDead flag blocks repeated clicks while the good sound plays, so the answer is
-    /// recorded and die(1) is called only once.
+    /// recorded and the game ends only once.
     /// </summary>
     void DressComplete(GameObject target, MouseEventType type)
     {
@@ -87,7 +88,7 @@ public class ScarecrowGame : EduUtils.Interface.StarsMainGameScript<GameObject>
     private void OnComplete(AudibleSound sound)
     {
         RegisterAnswer();
-        die(1);
+        die(CGExitType.finished);
     }
 
 	/// <summary>

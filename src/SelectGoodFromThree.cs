@@ -181,7 +181,7 @@ public class SelectGoodFromThree : StarsMainGameScript<int>
                     canClick = false;
 
                     Debug.Log("END GAME BAD!");
-                    die(0);//bad
+                    die(CGExitType.bad_performance);
                     return;
                 }
 
@@ -204,7 +204,7 @@ public class SelectGoodFromThree : StarsMainGameScript<int>
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);//good
+            die(CGExitType.finished);
             return;
         }
         for (int i=0; i<images.Length; i++)

@@ -212,7 +212,7 @@ public class SpinTheWheel : StarsMainGameScript<int>
                     canClick = false;
 
                     Debug.Log("END GAME BAD!");
-                    die(0);
+                    die(CGExitType.bad_performance);
                     return;
                 }
 
@@ -231,7 +231,7 @@ public class SpinTheWheel : StarsMainGameScript<int>
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(CGExitType.finished);
         }
         else
         {

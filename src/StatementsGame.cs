@@ -135,7 +135,7 @@ public class StatementsGame : StarsMainGameScript<int>
                 {
                     _canClick = false;
                     Debug.Log("END GAME BAD!");
-                    die(0);
+                    die(CGExitType.bad_performance);
                 }
             }
 
@@ -180,7 +180,7 @@ public class StatementsGame : StarsMainGameScript<int>
         if (_asked >= _toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(CGExitType.finished);
         }
         else
             StartCoroutine(PutQ());

@@ -5,6 +5,7 @@ using EduUtils.Events;
 using EduUtils.GameUtil;
 using System.Collections.Generic;
 using EduUtils.Sound;
+using EduUtils.Interface;
 
 /// <summary>
 /// Body-part game: a voice names a part of the robot, and the player picks the button that shows
@@ -184,7 +185,7 @@ public class TheSuperRobot : EduUtils.Interface.StarsMainGameScript<int>
 					{
 						canClick = false;
 						Debug.Log ("END GAME BAD!");
-						die (0);
+						die (CGExitType.bad_performance);
 					} else
 					{
 						_badFXSoundclip.Play();
@@ -214,7 +215,7 @@ public class TheSuperRobot : EduUtils.Interface.StarsMainGameScript<int>
 		if (asked >= (bodyPartRenderers.Length-1))
 		{
 			Debug.Log ("END GAME GOOD!");
-			die (1);
+			die (CGExitType.finished);
 		} else
 		{
 			DoAsk ();

@@ -6,6 +6,7 @@ using EduUtils.Events;
 using EduUtils.Sound;
 using EduUtils.Visual;
 using EduUtils.GameUtil;
+using EduUtils.Interface;
 
 /// <summary>
 /// WhatAmI
@@ -236,7 +237,7 @@ public class WhatAmI : EduUtils.Interface.StarsMainGameScript<int>
 				{
 					canClick = false;
 					Debug.Log("END GAME BAD!");
-					die(0);
+					die(CGExitType.bad_performance);
 				}
 				else
 				{
@@ -263,7 +264,7 @@ public class WhatAmI : EduUtils.Interface.StarsMainGameScript<int>
 		if (asked >= toAsk)
 		{
 			Debug.Log("END GAME GOOD!");
-			die(1);
+			die(CGExitType.finished);
 		}
 		else
 		{

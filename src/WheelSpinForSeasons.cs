@@ -154,7 +154,7 @@ public class WheelSpinForSeasons : StarsMainGameScript<int>
                     {
                         canClick = false;
                         Debug.Log("END GAME BAD!");
-                        die(0);
+                        die(CGExitType.bad_performance);
                         return;    
                     }
                     _badFXSoundclip.Play();
@@ -171,7 +171,7 @@ public class WheelSpinForSeasons : StarsMainGameScript<int>
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(CGExitType.finished);
             return;    
         }
         // The answered slot's picture is hidden before the wheel can spin again.

@@ -20,7 +20,7 @@ public class RulesTest : GameTest
         public void Question() => RegisterQuestion();
         public void Answer(int answer, bool isCorrect) => RegisterAnswer(answer, isCorrect);
         public bool Unique(int answer) => IsUniqueBadAnswer(answer);
-        public void End(int exit, bool dead = false)
+        public void End(CGExitType exit, bool dead = false)
         {
             gameIsDead = dead;
             die(exit);
@@ -80,11 +80,11 @@ public class RulesTest : GameTest
         Assert.True(game.Unique(5));
         game.Answer(5, true);
         Assert.True(game.Unique(5));
-        game.End(1);
+        game.End(CGExitType.finished);
         game.Answer(6, false);
         game.Answer(7, false);
-        game.End(1, true);
-        game.End(0, true);
+        game.End(CGExitType.finished, true);
+        game.End(CGExitType.bad_performance, true);
         Assert.Equal(new[] { "Game over: finished, stars: 2", "Game over: finished, stars: 1", "Game over: bad_performance, stars: 0" }, Log);
     }
 

@@ -51,11 +51,6 @@ namespace EduUtils.Interface
             return true;
         }
 
-        protected void die(int exitType)
-        {
-            die((CGExitType)exitType);
-        }
-
         protected void die(CGExitType exitType)
         {
             gameIsDead = true;
