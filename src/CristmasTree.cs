@@ -57,11 +57,11 @@ public class CristmasTree : StarsMainGameScript<int>
     /// </summary>
     private void ChristmasTreeItemClicked(GameObject target, MouseEventType type)
     {
-        int screwDriverIndex = target.GetComponent<ChristmasTreeItem>().soundIndex;
-        if(type == MouseEventType.CLICK && canClick && !alreadyClicked.Contains(screwDriverIndex))
+        int soundIndex = target.GetComponent<ChristmasTreeItem>().soundIndex;
+        if(type == MouseEventType.CLICK && canClick && !alreadyClicked.Contains(soundIndex))
         {
             canClick = false;
-            RegisterAnswer(screwDriverIndex, true);
+            RegisterAnswer(soundIndex, true);
             target.GetComponent<MouseEventSystem>().MouseEvent -= ChristmasTreeItemClicked;
 
             // Decorations whose names contain the clicked name count as the same item in another
@@ -87,12 +87,12 @@ public class CristmasTree : StarsMainGameScript<int>
                 renderer.color = col;
             }
 
-            alreadyClicked.Add(screwDriverIndex);
+            alreadyClicked.Add(soundIndex);
 
             _goodFXSoundclip.Play();
             Instantiate(goodEffect, target.transform.position, Quaternion.identity);
             // The next question waits for the spoken name to finish, not for the star effect.
-            _soundClips[screwDriverIndex].Play().SoundComplete += ChristmasItemSoundComplete;
+            _soundClips[soundIndex].Play().SoundComplete += ChristmasItemSoundComplete;
         }
     }
 

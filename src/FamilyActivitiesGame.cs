@@ -56,7 +56,7 @@ public class FamilyActivitiesGame : StarsMainGameScript<bool>
     private SoundClip _clickFXSoundClip;
     private SoundClip _goodFXSoundClip;
     private SoundClip _badFXSoundClip;
-    private int _familyPairIndex;
+    private int _askedMemberIndex;
     private FamilyPair familyPair;
 
     [SerializeField] private bool _canClick;
@@ -95,7 +95,7 @@ public class FamilyActivitiesGame : StarsMainGameScript<bool>
     {
         if (type == MouseEventType.CLICK && _canClick)
         {
-            _playingClip = _familyPairIndex == 0 ? _firsMemberClip : _secondMemberClip;
+            _playingClip = _askedMemberIndex == 0 ? _firsMemberClip : _secondMemberClip;
             if (!_sManager.IsPlaying(_playingClip))
             {
                 _sManager.Play(_playingClip);
@@ -217,11 +217,11 @@ public class FamilyActivitiesGame : StarsMainGameScript<bool>
     {
         // The randomizer covers 0 and 1 and is reset for each pair, so the second ask in a round
         // takes the side that has not been used yet.
-        _familyPairIndex = _pairQuestionRandom.getRandom(false);
+        _askedMemberIndex = _pairQuestionRandom.getRandom(false);
 
         float time;
         string pair = "";
-        if (_familyPairIndex == 0)
+        if (_askedMemberIndex == 0)
         {
             time = _firsMemberClip.Play().Length;
             if (_step == 0)

@@ -87,13 +87,13 @@ public class FindTheInstruments : StarsMainGameScript<int>
             Instantiate(goodEffect, target.transform.position, Quaternion.identity);
             // The completion handler reads instrumentIndex, which no new click can change while
             // canClick is false.
-            _soundClips[instrumentIndex].Play().SoundComplete += ChristmasItemSoundComplete;
+            _soundClips[instrumentIndex].Play().SoundComplete += InstrumentSoundComplete;
         }
 
 
     }
 
-    private void ChristmasItemSoundComplete(AudibleSound sound)
+    private void InstrumentSoundComplete(AudibleSound sound)
     {
         instruments[instrumentIndex].SetActive(false);
 

@@ -39,7 +39,7 @@ public class IsAmAre : StarsMainGameScript<int>
 
     private Randomizer rndSentence;
     private int currentSentenceIndex;
-    private int correctImageIndex;
+    private int correctWordIndex;
     private List<GameObject> alreadyClicked;
 
     private Vector3[] originalWordPositions;
@@ -67,7 +67,7 @@ public class IsAmAre : StarsMainGameScript<int>
         for (int i = 0; i < words.Length; i++)
         {
             
-            words[i].gameObject.AddComponent<MouseEventSystem>().MouseEvent += ImageClicked;
+            words[i].gameObject.AddComponent<MouseEventSystem>().MouseEvent += WordClicked;
 
             originalWordPositions[i] = words[i].transform.position;
             // Words start off screen to the right at x = 12 and slide back to their saved
@@ -102,7 +102,7 @@ public class IsAmAre : StarsMainGameScript<int>
 
         // The correct word index is the child index currently set on that sentence's
         // ObjectSequence, so it must match the order of words.
-        correctImageIndex = sentenceCorrectWords[currentSentenceIndex].GetComponent<ObjectSequence>().CurrentChildIndex;
+        correctWordIndex = sentenceCorrectWords[currentSentenceIndex].GetComponent<ObjectSequence>().CurrentChildIndex;
 
 
         for (int i = 0; i < words.Length; i++)
@@ -125,14 +125,14 @@ public class IsAmAre : StarsMainGameScript<int>
         
     }
 
-    private void ImageClicked(GameObject target, MouseEventType type)
+    private void WordClicked(GameObject target, MouseEventType type)
     {
         
 
         if (type == MouseEventType.MouseClick && canClick && !alreadyClicked.Contains(target))
         {
-            int clickedImageIndex = Array.IndexOf(words, target);
-            if (clickedImageIndex == correctImageIndex)
+            int clickedWordIndex = Array.IndexOf(words, target);
+            if (clickedWordIndex == correctWordIndex)
             {
                 canClick = false;
 
@@ -140,7 +140,7 @@ public class IsAmAre : StarsMainGameScript<int>
 
                 _goodFXSoundclip.Play();
 
-                RegisterAnswer(clickedImageIndex, true);
+                RegisterAnswer(clickedWordIndex, true);
 
                 foreach (GameObject word in words)
                 {
@@ -175,7 +175,7 @@ public class IsAmAre : StarsMainGameScript<int>
 
                 _badFXSoundclip.Play();
 
-                RegisterAnswer(clickedImageIndex, false);
+                RegisterAnswer(clickedWordIndex, false);
 
                 target.gameObject.SetActive(false);
                 alreadyClicked.Add(target);

@@ -25,7 +25,7 @@ public class KidsFoundStuffGame : StarsMainGameScript<int>
     
     private int _askedStuffIndex;
     private Randomizer _stuffRandom;
-    private Randomizer _bubbleRandom;
+    private Randomizer _itemRandom;
     private List<ClickableStuff> usedItems;
 
     private SoundManager _sManager;
@@ -48,7 +48,7 @@ public class KidsFoundStuffGame : StarsMainGameScript<int>
 
         // Child indexes of the first item are assumed to match every item and the clip order.
         _stuffRandom = new Randomizer(_stuffs[0].children, false);
-        _bubbleRandom = new Randomizer(_stuffs, false);
+        _itemRandom = new Randomizer(_stuffs, false);
         // Setup waits one frame before the items are shown and animated in.
         yield return new WaitForEndOfFrame();
         foreach (var stuff in _stuffs)
@@ -77,25 +77,25 @@ public class KidsFoundStuffGame : StarsMainGameScript<int>
         // Wrong picks are tracked per question, so each item can cost a life at most once per
         // prompt.
         usedItems = new List<ClickableStuff>();
-        _askedStuffIndex = _bubbleRandom.getRandom(false);
+        _askedStuffIndex = _itemRandom.getRandom(false);
         Debug.Log("Asking for: " + _stuffs[_askedStuffIndex].CurrentChild.name);
         PlaySound(null, MouseEventType.CLICK);
         RegisterQuestion();
     }
 
-    void OnStuffClick(ClickableStuff bubble)
+    void OnStuffClick(ClickableStuff stuff)
     {
-        if (usedItems.Contains(bubble))
+        if (usedItems.Contains(stuff))
         {
             return;
         }
-        if (bubble.CurrentChildIndex == _stuffs[_askedStuffIndex].CurrentChildIndex)
+        if (stuff.CurrentChildIndex == _stuffs[_askedStuffIndex].CurrentChildIndex)
         {
             Debug.Log("Good!");
             _sManager.StopAll();
-            RegisterAnswer(bubble.CurrentChildIndex, true);
+            RegisterAnswer(stuff.CurrentChildIndex, true);
             _goodFXSoundClip.Play();
-            bubble.Tick();
+            stuff.Tick();
             bool allDone = true;
             foreach (var clickableStuff in _stuffs)
             {
@@ -122,18 +122,18 @@ public class KidsFoundStuffGame : StarsMainGameScript<int>
         else
         {
             // Wrong pictures already registered are ignored entirely.
-            if (!IsUniqueBadAnswer(bubble.CurrentChildIndex))
+            if (!IsUniqueBadAnswer(stuff.CurrentChildIndex))
             {
                 return;
             }
-            usedItems.Add(bubble);
+            usedItems.Add(stuff);
             _sManager.StopAll();
             _badFXSoundClip.Play();
-            RegisterAnswer(bubble.CurrentChildIndex, false);
+            RegisterAnswer(stuff.CurrentChildIndex, false);
             // The wrong pick is also logged as a separate question, with the answer offset by 100,
             // e.g. child 3 is recorded as 103.
             RegisterQuestion();
-            RegisterAnswer(bubble.CurrentChildIndex + 100, false);
+            RegisterAnswer(stuff.CurrentChildIndex + 100, false);
             if (_lifeHud.decreaseLifes() <= 0)
             {
                 if (gameIsDead)

@@ -201,10 +201,10 @@ public class StatementsGame : StarsMainGameScript<int>
     {
         // About half the questions play a correct statement, the rest a bad one.
         _isCorrect = UnityEngine.Random.value >= 0.5f;
-        int i = _statementRandom.getRandom(false);
+        int correctStatementIndex = _statementRandom.getRandom(false);
         // Blocks the chosen correct index in the bad randomizer so the two draws cannot give the
         // same index.
-        _badStatementRandom.randomRule.addBlock(i);
+        _badStatementRandom.randomRule.addBlock(correctStatementIndex);
         int curBadStatementIndex;
 
         // Redraws until the bad index differs from the previous question's, so bad statements
@@ -217,9 +217,9 @@ public class StatementsGame : StarsMainGameScript<int>
 
         lastBadStatemantIndex = curBadStatementIndex;
         
-        _soundIndex = _isCorrect ? i : curBadStatementIndex;
-        _statementsSequence.setCurrentChildIndex(_isCorrect ? i : curBadStatementIndex);
-        Debug.Log($"Asking for {_statementsStrings[i]}. Is correct: {_isCorrect}");
+        _soundIndex = _isCorrect ? correctStatementIndex : curBadStatementIndex;
+        _statementsSequence.setCurrentChildIndex(_isCorrect ? correctStatementIndex : curBadStatementIndex);
+        Debug.Log($"Asking for {_statementsStrings[correctStatementIndex]}. Is correct: {_isCorrect}");
         RegisterQuestion();
         // Input opens only after the prompt's full length, so the child cannot answer before
         // hearing it.

@@ -97,7 +97,7 @@ public class WhoAreThey : StarsMainGameScript<int>
 
         for (int i = 0; i < words.Length; i++)
         {
-            words[i].gameObject.AddComponent<SequenceMouseEvent>().MouseEvent += ImageClicked;
+            words[i].gameObject.AddComponent<SequenceMouseEvent>().MouseEvent += WordClicked;
             originalWordPositions[i] = wordsParentTransforms[i].position;
             // Words start above the screen at y = 7. The parents move so the clickable sequences
             // keep their local layout.
@@ -207,7 +207,7 @@ public class WhoAreThey : StarsMainGameScript<int>
         return wordIndexForSelectedImageIndex;
     }
 
-    void ImageClicked(ObjectSequence target, MouseEventType type)
+    void WordClicked(ObjectSequence target, MouseEventType type)
     {
         if (type == MouseEventType.MouseDown)
         {
