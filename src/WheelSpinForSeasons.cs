@@ -144,8 +144,7 @@ public class WheelSpinForSeasons : StarsMainGameScript<int>
                     }
                     Instantiate(goodEffect, target.transform.position, Quaternion.identity);
                     // The next spin is enabled only after the named season's voice finishes.
-                    var seasoundClip = seasonSoundClips[targetIndex].Play();
-                    seasoundClip.SoundComplete += SeasonSoundComplete;
+                    seasonSoundClips[targetIndex].Play().SoundComplete += SeasonSoundComplete;
                 }
                 else
                 {
